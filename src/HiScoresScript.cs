@@ -27,7 +27,7 @@ public class HiScoresScript : MonoBehaviour {
 
     const string privateCode = "YOUR_DREAMLO_PRIVATE_CODE";
     const string publicCode = "YOUR_DREAMLO_PUBLIC_CODE";
-    const string webURL = "http://dreamlo.com/lb/";
+    public string webURL = "http://dreamlo.com/lb/"; //the leaderboard's address, set in the scene
 
 
     public HighScore[] highScoresList;
