@@ -44,9 +44,9 @@ public static class Example
             { "name", () => { game.usernameInputField.text = rest; game.usernameInputField.onEndEdit.Invoke(rest); } },
         };
         Action action;
-        if (line.StartsWith("wait "))
+        if (line.StartsWith("wait ") && float.TryParse(rest, out float seconds))
         {
-            for (int i = (int)(float.Parse(rest) * 60); i > 1; i--) Engine.Step(); //and the last below
+            for (int i = (int)(seconds * 60); i > 1; i--) Engine.Step(); //and the last below
         }
         else if ((line == "play" ? menu != null : game != null) && buttons.TryGetValue(line.StartsWith("name ") ? "name" : line, out action)) action();
         else

@@ -60,7 +60,7 @@ public static class Engine
         if (script && script.gameObject.activeInHierarchy) script.GetType().GetMethod(message, Any)?.Invoke(script, args);
     }
 
-    // calls Awake on the scripts made since
+    // calls Awake on the scripts made since the last call
     internal static void Wake()
     {
         MonoBehaviour[] scripts = asleep.ToArray();
