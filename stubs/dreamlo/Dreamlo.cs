@@ -19,7 +19,7 @@ public static class Dreamlo
 
     public static HttpListener Serve(int port, string privateCode, string publicCode)
     {
-        List<(string name, int score)> board = new List<(string, int)>();
+        List<(string name, int score)> board = new();
         HttpListener listener = new();
         listener.Prefixes.Add("http://127.0.0.1:" + port + "/");
         listener.Start();
